@@ -47,8 +47,8 @@ namespace SpectrumMillMsmsImporter
                 streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}\t{1}\t{2}", mz, precursorIntensity, charge));
                 // Masses and intensities are paired by position, and output stops at the shorter
                 // array, dropping the other's extra values.
-                using (var masses = msmsTrace.Get<double[]>("masses").GetEnumerator())
-                using (var intensities = msmsTrace.Get<double[]>("intensities").GetEnumerator())
+                using (var masses = msmsTrace.Get<IEnumerable<double>>("masses").GetEnumerator())
+                using (var intensities = msmsTrace.Get<IEnumerable<double>>("intensities").GetEnumerator())
                     while (masses.MoveNext() && intensities.MoveNext())
                         streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}\t{1}", masses.Current, intensities.Current));
             }

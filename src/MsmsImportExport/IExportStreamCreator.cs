@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace MsmsImportExport
+{
+    public interface IExportStreamCreator
+    {
+        Stream CreateExportStream(string fileName);
+    }
+}
