@@ -112,11 +112,11 @@ namespace SpectrumMillMsmsImporter
             }
             return result;
         }
-        string ReadRequiredField(string userPresentablefieldName, int fieldIndex)
+        string ReadRequiredField(string userPresentableFieldName, int fieldIndex)
         {
             var result = csvReader[fieldIndex];
             if (String.IsNullOrEmpty(result))
-                throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, "Missing {0} on line {1}", userPresentablefieldName, csvReader.CurrentRecordIndex + 2));
+                throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, "Missing {0} on line {1}", userPresentableFieldName, csvReader.CurrentRecordIndex + 2));
             return result;
         }
         static string Accession(string text)
