@@ -147,10 +147,10 @@ namespace SpectrumMillMsmsImporter
         {
             // Parentheses are dropped and a hyphen becomes a space, and an empty result also gives
             // a space: "(K)" gives 'K', "-" gives ' '.
-            string text2 = text.Replace("(", String.Empty).Replace(")", String.Empty).Replace('-', ' ');
-            if (String.IsNullOrEmpty(text2))
-                text2 = new String(' ', 1);
-            return text2[0];
+            string residue = text.Replace("(", String.Empty).Replace(")", String.Empty).Replace('-', ' ');
+            if (String.IsNullOrEmpty(residue))
+                residue = " ";
+            return residue[0];
         }
     }
 }
