@@ -103,7 +103,7 @@ namespace SpectrumMillMsmsImporter
                 // Modifications are parsed from the sequence as written; only the stored sequence
                 // is upper-cased.
                 PeptideInformation peptide = new PeptideInformation(sequence.ToUpper(CultureInfo.InvariantCulture), modificationParser.Modifications(sequence), matchedParentMassCharge.MolecularMass);
-                ProteinInformation protein = new ProteinInformation(Accession(accessionNumber), description, proteinMass, (string)null, (IProteinSequenceDatabase)null);
+                ProteinInformation protein = new ProteinInformation(Accession(accessionNumber), description, proteinMass, null, null);
                 string runName = filenameParser.RunName;
                 // One hit per scan in the file name. Select is deferred but captures only this
                 // row's locals, so these hits stay correct after the next row is read.
